@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// Labels for the running money total and an animated gain or loss.
+/// </summary>
+public class PermanentUI : MonoBehaviour {
+	[SerializeField] public TweenAlpha money_TweenAlpha;
+	[SerializeField] public UILabel money_UILabel;
+	[SerializeField] public TweenAlpha addMoney_TweenAlpha;
+	[SerializeField] public UILabel addMoney_UILabel;
+
+	/// <summary>
+	/// A change of zero updates the total only and leaves the delta label as it was. Positive
+	/// changes get an explicit '+', and negative ones already carry their '-'.
+	/// </summary>
+	public void SetMoney(int money, int addMoney = 0) {
+		money_UILabel.text = money.ToString();
+		if(addMoney != 0) {
+			if (addMoney > 0) {
+				addMoney_UILabel.text = "+" + addMoney.ToString();
+			} else {
+				addMoney_UILabel.text = addMoney.ToString();
+			}
+			PlayShowAddMoneyUIAnimation();
+		}
+	}
+
+	public void PlayShowMoneyUIAnimation() {
+		money_TweenAlpha.ResetToBeginning();
+		money_TweenAlpha.PlayForward();
+	}
+
+	/// <summary>
+	/// The delta label is activated before the fade restarts, so it shows even after
+	/// CloseAddMoneyUI.
+	/// </summary>
+	public void PlayShowAddMoneyUIAnimation() {
+		OpenAddMoneyUI();
+		addMoney_TweenAlpha.ResetToBeginning();
+		addMoney_TweenAlpha.PlayForward();
+	}
+
+	public void CloseMoneyUI() {
+		money_TweenAlpha.gameObject.SetActive(false);
+	}
+
+	public void OpenMoneyUI() {
+		money_TweenAlpha.gameObject.SetActive(true);
+	}
+
+	public void CloseAddMoneyUI() {
+		addMoney_TweenAlpha.gameObject.SetActive(false);
+	}
+
+	public void OpenAddMoneyUI() {
+		addMoney_TweenAlpha.gameObject.SetActive(true);
+	}
+}
