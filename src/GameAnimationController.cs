@@ -458,7 +458,7 @@ public class GameAnimationController : MonoBehaviour
 
         // Starts floorBase 40 units below its rest at -nowFloor-2, so FloorBaseUp2 plays a rise
         // from far below.
-        floorBase.transform.localPosition = new Vector3(0, -2 * _nowFloor - 42, 0);
+        floorBase.transform.localPosition = new Vector3(0, -1 * _nowFloor - 42, 0);
         gridsManager.transform.localPosition = new Vector3(0, 1 * _nowFloor + 2, 0);
 
         //fog顯示

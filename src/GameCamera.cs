@@ -35,8 +35,10 @@ public class GameCamera : MonoBehaviour {
 	}
 
 	public void OpenBlurEffect() {
+		blur.enabled = true;
 	}
 
 	public void CloseBlurEffect() {
+		blur.enabled = false;
 	}
 }

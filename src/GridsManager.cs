@@ -187,8 +187,8 @@ public class GridsManager : MonoBehaviour {
 	/// <summary>
 	/// One pass in row-major order gives each free cell the length of the free run ending at it,
 	/// counting itself: vertical along y and horizontal along x. A cell with no free neighbour
-	/// before it keeps a count of 0, so a row of free cells reads 0,1,2 and a piece needing n cells
-	/// in a line needs a count of n-1 at the run's end. Occupied cells are forced to 0.
+	/// before it keeps a count of 1, so a row of free cells reads 1,2,3 and a piece needing n cells
+	/// in a line needs a count of n at the run's end. Occupied cells are forced to 0.
 	/// </summary>
 	private void GridMarker() {
 		for (int i = 0; i < gridsArray2D.Length; i++) {               //y

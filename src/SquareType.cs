@@ -1,0 +1,21 @@
+public enum SquareType
+{
+	Square1x1,
+	Square1x2,
+	Square1x3,
+	Square2x1,
+	Square2x2,
+	Square3x1,
+	SquareL1_1,
+	SquareL1_2,
+	SquareL1_3,
+	SquareL1_4,
+	SquareLL_1,
+	SquareLL_2,
+	SquareLL_3,
+	SquareLL_4,
+	SquareLR_1,
+	SquareLR_2,
+	SquareLR_3,
+	SquareLR_4
+}
