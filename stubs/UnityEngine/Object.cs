@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -103,6 +104,11 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return components.OfType<T>().ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component, new()
