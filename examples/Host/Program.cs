@@ -76,7 +76,7 @@ public static class Program
 		string methodName = target.Substring(dot + 1);
 		Component component = Find(target.Substring(0, dot), methodName);
 		Type type = component != null ? component.GetType() : StaticType(target.Substring(0, dot));
-		if (type.GetMethod(methodName, Flags) == null && rest.Length == 0)
+		if (!type.GetMethods(Flags).Any(m => m.Name == methodName) && rest.Length == 0)
 		{
 			Access(target, null);
 			return;
