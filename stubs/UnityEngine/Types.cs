@@ -140,8 +140,9 @@ namespace UnityEngine
 		/// <summary>
 		/// For the host: runs frames for the given time at a fixed step.
 		/// </summary>
-		public static void RunFrames(float seconds, float step = 0.02f)
+		public static void RunFrames(float seconds)
 		{
+			const float step = 0.02f;
 			for (float t = 0f; t < seconds - step / 2f; t += step)
 			{
 				Time.Advance(step);

@@ -191,7 +191,7 @@ public class GameFlowTests : SceneTest
 		Run(3f);
 		Transform floors = Get<Transform>("Floors");
 		Assert.Equal(10, floors.childCount);
-		Assert.Equal(Vector3.one * 0, floors.GetChild(9).GetChild(0).localPosition);
+		Assert.Equal(new Vector3(0, 0, 0), floors.GetChild(9).GetChild(0).localPosition);
 		Assert.Equal(11.135f, Get<Camera>("Camera01").orthographicSize, 2);
 		Assert.True(Get<Transform>("CameraRig").localEulerAngles.y > 0);
 	}

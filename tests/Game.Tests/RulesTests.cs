@@ -49,7 +49,7 @@ public class RulesTests : SceneTest
 
 	static Square Piece(SquareType type, int x = 0, int y = 0)
 	{
-		Square square = new GameObject().AddComponent<Square>();
+		Square square = new GameObject("Piece").AddComponent<Square>();
 		square.squareType = type;
 		square.squareSize = new SquareSize(x, y);
 		return square;
@@ -102,7 +102,7 @@ public class RulesTests : SceneTest
 
 	static GameObject Block(float x, float y, float z, int material, int prefab)
 	{
-		Square square = new GameObject().AddComponent<Square>();
+		Square square = new GameObject("Block").AddComponent<Square>();
 		square.transform.localPosition = new Vector3(x, y, z);
 		square.squareMaterialIndex = material;
 		square.squarePrefabIndex = prefab;
