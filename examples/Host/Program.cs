@@ -132,7 +132,8 @@ public static class Program
 				property.SetValue(component, Convert(value, memberType));
 			}
 		}
-		Console.WriteLine(target + " = " + (field != null ? field.GetValue(component) : property.GetValue(component)));
+		object current = field != null ? field.GetValue(component) : property.GetValue(component);
+		Console.WriteLine(target + " = " + (current is UnityEngine.Object ? ((UnityEngine.Object)current).name : current));
 	}
 
 	/// <summary>

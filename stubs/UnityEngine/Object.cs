@@ -49,11 +49,6 @@ namespace UnityEngine
 				go.DestroyTree();
 			}
 		}
-
-		public override string ToString()
-		{
-			return name;
-		}
 	}
 
 	public class GameObject : Object
@@ -220,8 +215,6 @@ namespace UnityEngine
 			get { return gameObject.name; }
 			set { gameObject.name = value; }
 		}
-
-		public string tag { get { return gameObject.tag; } }
 
 		public T GetComponent<T>()
 		{
