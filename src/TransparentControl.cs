@@ -25,7 +25,9 @@ public class TransparentControl : MonoBehaviour
 		{
 			time += Time.deltaTime;
 			float _factor = time >= duration ? 1 : time / duration;
-			GetComponent<Renderer>().material.color.a = from + (to - from) * _factor;
+			Color _color = GetComponent<Renderer>().material.color;
+			_color.a = from + (to - from) * _factor;
+			GetComponent<Renderer>().material.color = _color;
 			isPlaying = _factor < 1;
 		}
 	}
