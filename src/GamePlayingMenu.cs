@@ -112,6 +112,10 @@ public class GamePlayingMenu : MonoBehaviour
 
 			SetTips();
 		}
+		else
+		{
+			callBack();
+		}
 		nowFloor_UILabel.text= nowFloor.ToString();
 	}
 

@@ -9,7 +9,7 @@ public class PerfectButton : MonoBehaviour {
     void Update()
     {
         // GetKeyDown fires only on the press frame, so holding P triggers once.
-        if (Input.GetKeyDown(KeyCode.P))
+        if (test && Input.GetKeyDown(KeyCode.P))
         {
             gameManager.ForcePerfect();
         }

@@ -208,9 +208,9 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 	public void StopBuild()
 	{
 		stopBuild = true;
-		// This cancels the coroutine's loop through the stopBuild flag, which is checked before
-		// each floor and each block.
-		CancelInvoke("Build_Effect5");
+		// This stops the coroutine; the stopBuild flag is also checked before each floor and each
+		// block.
+		StopCoroutine("Build_Effect5");
 		CancelInvoke("Play");
 	}
 

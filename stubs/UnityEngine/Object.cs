@@ -341,6 +341,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public IEnumerator enumerator;
+			public string methodName;
 			public float resumeTime;
 			public int frame;
 		}
@@ -377,9 +378,15 @@ namespace UnityEngine
 		/// </summary>
 		public void StartCoroutine(IEnumerator routine)
 		{
+			StartCoroutine(routine, null);
+		}
+
+		void StartCoroutine(IEnumerator routine, string methodName)
+		{
 			Routine r = new Routine();
 			r.owner = this;
 			r.enumerator = routine;
+			r.methodName = methodName;
 			if (Step(r))
 			{
 				routines.Add(r);
@@ -389,7 +396,15 @@ namespace UnityEngine
 		public void StartCoroutine(string methodName, object value)
 		{
 			MethodInfo method = GetType().GetMethod(methodName, Flags);
-			StartCoroutine((IEnumerator)method.Invoke(this, new object[] { value }));
+			StartCoroutine((IEnumerator)method.Invoke(this, new object[] { value }), methodName);
+		}
+
+		/// <summary>
+		/// Stops the coroutines started by name with that name.
+		/// </summary>
+		public void StopCoroutine(string methodName)
+		{
+			routines.RemoveAll(r => r.owner == this && r.methodName == methodName);
 		}
 
 		internal override void Awaken()
@@ -475,7 +490,7 @@ namespace UnityEngine
 			}
 			foreach (Routine r in routines.ToArray())
 			{
-				if (r.frame < Time.frameCount && Time.time >= r.resumeTime && !Step(r))
+				if (routines.Contains(r) && r.frame < Time.frameCount && Time.time >= r.resumeTime && !Step(r))
 				{
 					routines.Remove(r);
 				}

@@ -123,6 +123,7 @@ public class GameFlowTests : SceneTest
 		StartAtCheckPoint(TwoFloors, Grid(Free));
 		Get<GridsManager>().GridStringDataConversionToDataAndSetGrid(Grid("x#x#x#", "######", "######", "######", "######", "######"));
 		Transform floor = Get<SquareBuilder>().floor;
+		typeof(PerfectButton).GetField("test", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Get<PerfectButton>(), true);
 		Input.PressKey(KeyCode.P);
 		Run(1.5f);
 		Assert.Equal("......|......|......|......|......|......", GridMap());

@@ -34,6 +34,9 @@ public class HudTests : SceneTest
 		Run(0.6f);
 		Assert.True(tempSave.activeSelf);
 		menu.SetNowFloor(4);
+		bool continued = false;
+		menu.SetNowFloor(4, () => continued = true, true);
+		Assert.True(continued);
 		Localization.language = "简体中文";
 		menu.SetTips();
 		Assert.Equal("4", Get<UILabel>("NowFloor").text);
