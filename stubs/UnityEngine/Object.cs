@@ -490,7 +490,7 @@ namespace UnityEngine
 			}
 			foreach (Routine r in routines.ToArray())
 			{
-				if (routines.Contains(r) && r.frame < Time.frameCount && Time.time >= r.resumeTime && !Step(r))
+				if (r.frame < Time.frameCount && Time.time >= r.resumeTime && !Step(r))
 				{
 					routines.Remove(r);
 				}

@@ -319,7 +319,9 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Color color { get; set; } = Color.white;
+		Color _color = Color.white;
+
+		public Color color { get { return _color; } set { _color = value; } }
 	}
 
 	public class Mesh : Object
