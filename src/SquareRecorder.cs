@@ -1,63 +1,59 @@
-using System;
+using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class SquareRecorder : UnityEngine.MonoBehaviour
+public class SquareRecorder : MonoBehaviour
 {
 	public List<FloorInfo> floorInfos = new List<FloorInfo>();
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private GameAnimationController gameAnimationController;
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private GameAudio gameAudio;
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private FloorManager floorManager;
 
-	[UnityEngine.SerializeField]
-	private UnityEngine.GameObject combineMeshsRoot;
+	[SerializeField]
+	private GameObject combineMeshsRoot;
 
 	public int floor;
 
 	public int themeIndex;
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private GameThemeController gameThemeController;
 
 	public string stringData;
 
 	public List<FloorInfo> newFloorInfos;
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private GameCamera gameCamera;
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private SquareBuilder squareBuilder;
 
-	[UnityEngine.SerializeField]
-	private UnityEngine.GameObject floorPrefab;
+	[SerializeField]
+	private GameObject floorPrefab;
 
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private TweenPosition floorBase;
 
-	[UnityEngine.SerializeField]
-	private UnityEngine.Transform floors;
+	[SerializeField]
+	private Transform floors;
 
-	[UnityEngine.SerializeField]
-	private UnityEngine.GameObject gridsManager;
+	[SerializeField]
+	private GameObject gridsManager;
 
 	private List<Square> squares = new List<Square>();
 
 	private bool stopBuild;
 
-	private UnityEngine.GameObject tempLastFloorGO;
+	private GameObject tempLastFloorGO;
 
-	public SquareRecorder()
-	{
-	}
-
-	public void Recore(int nowFloor, UnityEngine.GameObject square)
+	public void Recore(int nowFloor, GameObject square)
 	{
 		// A floor number higher than the current one starts a new FloorInfo. This assumes floors
 		// grow by exactly one at a time; skipping a floor would index the wrong entry.
@@ -82,24 +78,23 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 
 	public string DataConversionToString(bool isTempSave)
 	{
-		float num = 0f;
-		string text = string.Empty;
-		bool flag = false;
+		float floorCount = 0f;
+		string floorsData = string.Empty;
+		bool stoppedAtEmptyFloor = false;
 		for (int i = 0; i < floorInfos.Count; i++)
 		{
 			if (floorInfos[i].sqaureRecordInfos != null)
 			{
-				num += 1f;
+				floorCount += 1f;
 				for (int j = 0; j < floorInfos[i].sqaureRecordInfos.Count; j++)
 				{
-					string text2 = text;
 					// Each block is written as exactly five base-21 digits (0-9 then a-k): x, y,
 					// z, material index, prefab index. For example, local position (3, 0, 12) with
 					// material 2 and prefab 1 becomes "30c21".
-					text = text2 + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].localPosition.x) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].localPosition.y) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].localPosition.z) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].squareMaterialIndex) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].squarePrefabIndex);
+					floorsData += Int32ToString32(floorInfos[i].sqaureRecordInfos[j].localPosition.x) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].localPosition.y) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].localPosition.z) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].squareMaterialIndex) + Int32ToString32(floorInfos[i].sqaureRecordInfos[j].squarePrefabIndex);
 					if (j != floorInfos[i].sqaureRecordInfos.Count - 1)
 					{
-						text += "/";
+						floorsData += "/";
 					}
 				}
 			}
@@ -107,42 +102,42 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 			{
 				// A floor with no record list stops the encoding there. The trailing "|" is then
 				// left off because the last written floor already ended with one.
-				flag = true;
+				stoppedAtEmptyFloor = true;
 				break;
 			}
 			if (i != floorInfos.Count - 1)
 			{
-				text += "|";
+				floorsData += "|";
 			}
 		}
-		string empty = string.Empty;
+		string header = string.Empty;
 		if (isTempSave)
 		{
-			if (num == 0f)
+			if (floorCount == 0f)
 			{
 				return string.Empty;
 			}
 			// When a temp save has as many recorded floors as GameManager.nowFloor, the count is
 			// raised by one and an empty trailing floor is appended. The floor being built
 			// therefore still exists when the code is reloaded.
-			if (num == (float)GameManager.nowFloor)
+			if (floorCount == GameManager.nowFloor)
 			{
-				num += 1f;
-				if (!flag)
+				floorCount += 1f;
+				if (!stoppedAtEmptyFloor)
 				{
-					text += "|";
+					floorsData += "|";
 				}
 			}
 		}
-		empty += "CreationID|";
-		empty += "CreationName|";
+		header += "CreationID|";
+		header += "CreationName|";
 		// The header is "CreationID|CreationName|<floor count>|0|<theme>|", so floor data starts
 		// at field 5. StringConversionToData depends on this offset, and it reads the theme from
 		// field 4.
-		empty = empty + num + "|";
-		empty += "0|";
-		empty = empty + PlayerInformation.GetUsingTheme() + "|";
-		return empty + text;
+		header = header + floorCount + "|";
+		header += "0|";
+		header = header + PlayerInformation.GetUsingTheme() + "|";
+		return header + floorsData;
 	}
 
 	public List<FloorInfo> StringConversionToData(string stringData, bool usePlayerTheme)
@@ -151,33 +146,33 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 		List<FloorInfo> list = new List<FloorInfo>();
 		if (stringData.Length > 0)
 		{
-			string[] array = stringData.Split('|');
+			string[] fields = stringData.Split('|');
 			if (usePlayerTheme)
 			{
 				themeIndex = PlayerInformation.GetUsingTheme();
 			}
 			else
 			{
-				themeIndex = int.Parse(array[4]);
+				themeIndex = int.Parse(fields[4]);
 			}
 			// An empty field 5 means the creation has no floors, and an empty list is returned.
 			// Field 5 must exist, so a code with fewer than six fields throws.
-			if (array[5].Length > 0)
+			if (fields[5].Length > 0)
 			{
-				for (int i = 5; i < array.Length; i++)
+				for (int i = 5; i < fields.Length; i++)
 				{
 					floor++;
 					list.Add(new FloorInfo());
-					string[] array2 = array[i].Split('/');
+					string[] blocks = fields[i].Split('/');
 					// An empty segment still becomes a floor, with no blocks, which keeps the
 					// floor indices aligned with the segments.
-					if (array[i].Length > 0)
+					if (fields[i].Length > 0)
 					{
-						for (int j = 0; j < array2.Length; j++)
+						for (int j = 0; j < blocks.Length; j++)
 						{
 							// This reads exactly five characters per block. A shorter entry
 							// throws, and extra characters are ignored.
-							list[i - 5].AddSquareRecordInfo(new SqaureRecordInfo(new UnityEngine.Vector3(String32ToInt32(array2[j][0].ToString()), String32ToInt32(array2[j][1].ToString()), String32ToInt32(array2[j][2].ToString())), String32ToInt32(array2[j][3].ToString()), String32ToInt32(array2[j][4].ToString())));
+							list[i - 5].AddSquareRecordInfo(new SqaureRecordInfo(new Vector3(String32ToInt32(blocks[j][0].ToString()), String32ToInt32(blocks[j][1].ToString()), String32ToInt32(blocks[j][2].ToString())), String32ToInt32(blocks[j][3].ToString()), String32ToInt32(blocks[j][4].ToString())));
 						}
 					}
 				}
@@ -216,17 +211,15 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 
 	private void Build_Effect(List<FloorInfo> _floorInfos, bool isLoadTempData)
 	{
-		int num = 0;
-		UnityEngine.GameObject gameObject = null;
+		GameObject floorGO = null;
 		if (_floorInfos.Count > 0)
 		{
 			for (int i = 0; i < _floorInfos.Count; i++)
 			{
-				num++;
-				gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object)floorPrefab) as UnityEngine.GameObject;
-				gameObject.name = "Floor" + (i + 1);
-				gameObject.layer = 9;
-				gameObject.transform.parent = floors;
+				floorGO = Instantiate(floorPrefab) as GameObject;
+				floorGO.name = "Floor" + (i + 1);
+				floorGO.layer = 9;
+				floorGO.transform.parent = floors;
 				if (isLoadTempData)
 				{
 					// When reloading a temp save, the last floor is placed one unit higher than
@@ -234,38 +227,38 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 					// floor ends up at height 2.
 					if (_floorInfos.Count == 1)
 					{
-						gameObject.transform.localPosition = new UnityEngine.Vector3(0f, (float)(1 * i + 2), 0f);
+						floorGO.transform.localPosition = new Vector3(0f, 1 * i + 2, 0f);
 					}
 					else if (i == _floorInfos.Count - 1)
 					{
-						gameObject.transform.localPosition = new UnityEngine.Vector3(0f, (float)(1 * i + 2), 0f);
+						floorGO.transform.localPosition = new Vector3(0f, 1 * i + 2, 0f);
 					}
 					else
 					{
-						gameObject.transform.localPosition = new UnityEngine.Vector3(0f, (float)(1 * i + 1), 0f);
+						floorGO.transform.localPosition = new Vector3(0f, 1 * i + 1, 0f);
 					}
 				}
 				else
 				{
-					gameObject.transform.localPosition = new UnityEngine.Vector3(0f, (float)(1 * i + 1), 0f);
+					floorGO.transform.localPosition = new Vector3(0f, 1 * i + 1, 0f);
 				}
-				floorManager.AddFloor(gameObject);
+				floorManager.AddFloor(floorGO);
 				if (_floorInfos[i].sqaureRecordInfos != null)
 				{
 					for (int j = 0; j < _floorInfos[i].sqaureRecordInfos.Count; j++)
 					{
 						SqaureRecordInfo sqaureRecordInfo = _floorInfos[i].sqaureRecordInfos[j];
-						UnityEngine.GameObject gameObject2 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)squareBuilder.GetSquarePrefabs(themeIndex)[sqaureRecordInfo.squarePrefabIndex]);
-						gameObject2.transform.parent = gameObject.transform;
-						gameObject2.transform.localPosition = sqaureRecordInfo.localPosition;
-						gameObject2.GetComponent<Square>().Initialize_Simple(squareBuilder.GetMaterials(themeIndex)[sqaureRecordInfo.squareMaterialIndex]);
+						GameObject squareGO = Instantiate(squareBuilder.GetSquarePrefabs(themeIndex)[sqaureRecordInfo.squarePrefabIndex]) as GameObject;
+						squareGO.transform.parent = floorGO.transform;
+						squareGO.transform.localPosition = sqaureRecordInfo.localPosition;
+						squareGO.GetComponent<Square>().Initialize_Simple(squareBuilder.GetMaterials(themeIndex)[sqaureRecordInfo.squareMaterialIndex]);
 					}
 				}
 				// Meshes are combined only for finished creations. Temp loads keep separate blocks
 				// so building can continue on them.
 				if (!isLoadTempData)
 				{
-					gameObject.AddComponent<CombineChildren>().Combine();
+					floorGO.AddComponent<CombineChildren>().Combine();
 				}
 			}
 		}
@@ -273,17 +266,17 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 		{
 			// With no floors, one empty floor is still created at height 2 so there is somewhere
 			// to build.
-			gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object)floorPrefab) as UnityEngine.GameObject;
-			gameObject.name = "Floor" + 1;
-			gameObject.layer = 9;
-			gameObject.transform.parent = floors;
-			gameObject.transform.localPosition = new UnityEngine.Vector3(0f, 2f, 0f);
+			floorGO = Instantiate(floorPrefab) as GameObject;
+			floorGO.name = "Floor" + 1;
+			floorGO.layer = 9;
+			floorGO.transform.parent = floors;
+			floorGO.transform.localPosition = new Vector3(0f, 2f, 0f);
 		}
 		// The last floor is held here until SetLastFloorGOToSquareBuilder passes it on to
 		// squareBuilder.
 		if (isLoadTempData)
 		{
-			tempLastFloorGO = gameObject;
+			tempLastFloorGO = floorGO;
 		}
 	}
 
@@ -300,7 +293,6 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 		// cancels it.
 		InvokeRepeating("Play", 0.5f, 0.1f);
 		int _floor = 0;
-		int num = 0;
 		for (int i = 0; i < _floorInfos.Count; i++)
 		{
 			if (stopBuild)
@@ -308,11 +300,11 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 				yield break;
 			}
 			_floor++;
-			UnityEngine.GameObject floorGO = UnityEngine.Object.Instantiate((UnityEngine.Object)floorPrefab) as UnityEngine.GameObject;
+			GameObject floorGO = Instantiate(floorPrefab) as GameObject;
 			floorGO.name = "Floor" + (i + 1);
 			floorGO.layer = 9;
 			floorGO.transform.parent = floors;
-			floorGO.transform.localPosition = new UnityEngine.Vector3(0f, (float)(1 * i + 1), 0f);
+			floorGO.transform.localPosition = new Vector3(0f, 1 * i + 1, 0f);
 			// This shuffles the saved list in place, so the stored order of the caller's FloorInfo
 			// changes too.
 			_floorInfos[i].sqaureRecordInfos = RandomList(_floorInfos[i].sqaureRecordInfos, _floorInfos[i].sqaureRecordInfos.Count);
@@ -323,14 +315,13 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 					yield break;
 				}
 				SqaureRecordInfo sqi = _floorInfos[i].sqaureRecordInfos[j];
-				UnityEngine.GameObject squareGO = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)squareBuilder.GetSquarePrefabs(themeIndex)[sqi.squarePrefabIndex]);
+				GameObject squareGO = Instantiate(squareBuilder.GetSquarePrefabs(themeIndex)[sqi.squarePrefabIndex]) as GameObject;
 				squareGO.transform.parent = floorGO.transform;
 				Square square = squareGO.GetComponent<Square>();
 				square.Initialize_Simple(squareBuilder.GetMaterials(themeIndex)[sqi.squareMaterialIndex]);
 				// Each block drops from 50 units above its target over 0.5 s. One block is placed
 				// per frame.
-				square.MoveToPosition(new UnityEngine.Vector3(sqi.localPosition.x, 50f + sqi.localPosition.y, sqi.localPosition.z), new UnityEngine.Vector3(sqi.localPosition.x, sqi.localPosition.y, sqi.localPosition.z), 0.5f);
-				num++;
+				square.MoveToPosition(new Vector3(sqi.localPosition.x, 50f + sqi.localPosition.y, sqi.localPosition.z), new Vector3(sqi.localPosition.x, sqi.localPosition.y, sqi.localPosition.z), 0.5f);
 				yield return null;
 				if (j == _floorInfos[i].sqaureRecordInfos.Count - 1)
 				{
@@ -350,15 +341,15 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 		Invoke("DelayStop", 0.5f);
 	}
 
-	private IEnumerator DalayCombineChildren(UnityEngine.GameObject combineRoot, float dalay)
+	private IEnumerator DalayCombineChildren(GameObject combineRoot, float dalay)
 	{
-		yield return new UnityEngine.WaitForSeconds(dalay);
+		yield return new WaitForSeconds(dalay);
 		combineRoot.AddComponent<CombineChildren>().Combine();
 	}
 
-	private IEnumerator DalayCombineChildren(UnityEngine.GameObject combineRoot, UnityEngine.GameObject floorGO, float dalay)
+	private IEnumerator DalayCombineChildren(GameObject combineRoot, GameObject floorGO, float dalay)
 	{
-		yield return new UnityEngine.WaitForSeconds(dalay);
+		yield return new WaitForSeconds(dalay);
 		floorGO.transform.parent = combineMeshsRoot.transform;
 		combineRoot.AddComponent<CombineChildren>().Combine();
 	}
@@ -373,20 +364,20 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 		CancelInvoke("Play");
 	}
 
-	private List<SqaureRecordInfo> RandomList(List<SqaureRecordInfo> _list, int lenght)
+	private List<SqaureRecordInfo> RandomList(List<SqaureRecordInfo> _list, int length)
 	{
-		int num = 0;
-		int num2;
-		while (num < lenght)
+		int i = 0;
+		int randomIndex;
+		while (i < length)
 		{
-			num2 = UnityEngine.Random.Range(0, lenght);
-			if (num2 != num)
+			randomIndex = Random.Range(0, length);
+			if (randomIndex != i)
 			{
-				SqaureRecordInfo value = _list[num];
-				_list[num] = _list[num2];
-				_list[num2] = value;
+				SqaureRecordInfo temp = _list[i];
+				_list[i] = _list[randomIndex];
+				_list[randomIndex] = temp;
 			}
-			num++;
+			i++;
 		}
 		return _list;
 	}
@@ -395,7 +386,7 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 	{
 		for (int i = 0; i < squares.Count; i++)
 		{
-			squares[i].gameObject.AddComponent<UnityEngine.BoxCollider>();
+			squares[i].gameObject.AddComponent<BoxCollider>();
 			squares[i].gameObject.rigidbody.isKinematic = false;
 			squares[i].gameObject.rigidbody.useGravity = true;
 		}
@@ -404,21 +395,21 @@ public class SquareRecorder : UnityEngine.MonoBehaviour
 	public void CleanSquare()
 	{
 		// Index 0 is left, so the first child of each root survives the clean-up.
-		for (int num = combineMeshsRoot.transform.childCount - 1; num >= 1; num--)
+		for (int i = combineMeshsRoot.transform.childCount - 1; i >= 1; i--)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)combineMeshsRoot.transform.GetChild(num).gameObject);
+			Destroy(combineMeshsRoot.transform.GetChild(i).gameObject);
 		}
-		for (int num2 = floors.childCount - 1; num2 >= 1; num2--)
+		for (int i = floors.childCount - 1; i >= 1; i--)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)floors.GetChild(num2).gameObject);
+			Destroy(floors.GetChild(i).gameObject);
 		}
-		GC.Collect();
-		UnityEngine.Resources.UnloadUnusedAssets();
+		System.GC.Collect();
+		Resources.UnloadUnusedAssets();
 	}
 
 	public void OpenGridsManager()
 	{
-		gridsManager.SetActive(value: true);
+		gridsManager.SetActive(true);
 	}
 
 	private int String32ToInt32(string str32)
