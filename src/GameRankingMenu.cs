@@ -110,7 +110,7 @@ public class GameRankingMenu : MonoBehaviour
 				// two fields passed to CreationInfo.
 				string[] singleData = creationData[i].Split('|');
 
-				GameObject c_c = Instantiate(creationInfoPrefab) as GameObject;
+				GameObject creationInfoGO = Instantiate(creationInfoPrefab) as GameObject;
 
 				/// refresh data and check whether it is the owner
 				string name = singleData[1];
@@ -121,14 +121,14 @@ public class GameRankingMenu : MonoBehaviour
 					else
 						name = "未命名";
 				}
-				c_c.transform.parent = uiCullContentGO.transform;
-				c_c.transform.localScale = Vector3.one;
+				creationInfoGO.transform.parent = uiCullContentGO.transform;
+				creationInfoGO.transform.localScale = Vector3.one;
 				// Rows are stacked 79 units apart, e.g. the third entry (i = 2) sits at y = -158.
-				c_c.transform.localPosition = new Vector3(0, i * -79, 0);
+				creationInfoGO.transform.localPosition = new Vector3(0, i * -79, 0);
 
 				if(singleData[0] == PlayerInformation.GetPlayerNetworkID())
 				{
-					c_c.GetComponent<CreationInfo>().Initialize(i, name, singleData[2], singleData[3], true);
+					creationInfoGO.GetComponent<CreationInfo>().Initialize(i, name, singleData[2], singleData[3], true);
 					// Records the player's own row so the pinned entry can show its rank; stays 0
 					// when the player is absent.
 					indexInArray = i;
@@ -136,10 +136,10 @@ public class GameRankingMenu : MonoBehaviour
 				}
 				else
 				{
-					c_c.GetComponent<CreationInfo>().Initialize(i, name, singleData[2], singleData[3], false);
+					creationInfoGO.GetComponent<CreationInfo>().Initialize(i, name, singleData[2], singleData[3], false);
 				}
 
-				creationInfos.Add(c_c);
+				creationInfos.Add(creationInfoGO);
 			}
 
 		}
@@ -158,12 +158,12 @@ public class GameRankingMenu : MonoBehaviour
 		CloseMenu();
 
 		// Get tower info display at the name and ower
-		string[] amount = nowCreationData.Split('|');
-		gameShowCreationMenu.SetData(amount[1], amount[2]);
+		string[] creationFields = nowCreationData.Split('|');
+		gameShowCreationMenu.SetData(creationFields[1], creationFields[2]);
 		gameShowCreationMenu.FadeInMenu();
 		// Set theme
-		GameManager.tempThemeIndex = int.Parse(amount[4]);
-		GameObject.FindWithTag("GameThemeController").GetComponent<GameThemeController>().SetTheme(int.Parse(amount[4]));
+		GameManager.tempThemeIndex = int.Parse(creationFields[4]);
+		GameObject.FindWithTag("GameThemeController").GetComponent<GameThemeController>().SetTheme(int.Parse(creationFields[4]));
 	}
 
 	public void GetOneCreationData(int index)
@@ -182,11 +182,11 @@ public class GameRankingMenu : MonoBehaviour
 		}
 	}
 
-	public void GetOneCreationDataSuccess(string onwCreationData)
+	public void GetOneCreationDataSuccess(string nowCreationData)
 	{
 		if(isMenuOpening)
 		{
-			Create(onwCreationData);
+			Create(nowCreationData);
 		}
 	}
 
